@@ -1,0 +1,6 @@
+namespace MyApp.AlbaransVentaFormStd.Plugin;
+/// <summary>
+/// Empty class with no members.
+/// </summary>
+public class AlbaraVentaStdPlugin {   
+}

@@ -1,0 +1,14 @@
+using MyApp.Application.Infrastructure.Interfaces.Commands;
+
+namespace MyApp.AlbaransVentaFormStd.Plugin.Commands.Edit
+{
+    /// <summary>
+    /// Outcome of an edit: a numeric code plus a translated message.
+    /// </summary>
+    public record AlbaraVentaEditCmdResponse : IModificarRes
+    {
+        public int ResultCode { get; init; }
+        public string ResultMessage { get; init; } = string.Empty;
+
+    }
+}
