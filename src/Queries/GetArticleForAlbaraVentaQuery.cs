@@ -9,7 +9,6 @@ using MyApp.AlbaransVentaFormStd.Plugin.Infrastructure;
 using MyApp.AlbaransVentaFormStd.Plugin.Projections;
 using MyApp.Application.App.Translations;
 using MyApp.Application.Infrastructure.DbMessages;
-using MyApp.Common.Constants;
 using MyApp.Common.Wrapper;
 using MyApp.Domain.Entities;
 using System.Data;

@@ -1,0 +1,33 @@
+using Dotnetsvcs.DbCtx.Abstractions;
+using Microsoft.EntityFrameworkCore;
+using MyApp.AlbaransVentaFormStd.Plugin;
+using MyApp.Application.Features.FacturaVentaFeatures.Services;
+using MyApp.Persistence;
+
+namespace MyApp.Example;
+
+/// <summary>
+/// What the host supplies to the plugin, in one call that the program and the tests make.
+/// </summary>
+public static class HostSetup
+{
+    public static IServiceCollection AddHostServices(this IServiceCollection services, string connectionString)
+    {
+        services.AddDbContextFactory<AppDbContext>(o => o.UseLazyLoadingProxies().UseSqlite(connectionString));
+        services.AddScoped<IDbCtxWrapperFactory, DbCtxWrapperFactory<AppDbContext>>();
+        services.AddTransient<IFacturarAlbaransVentaSvc, FacturarAlbaransVentaSvc>();
+        services.AddLocalization();
+        services.AddLogging();
+        services.AddAlbaransVentaFormStdPlugin();
+        return services;
+    }
+
+    /// <summary>
+    /// Creates the schema and the sample data when the database is new.
+    /// </summary>
+    public static void CreateDatabase(IServiceProvider services)
+    {
+        using var ctx = services.GetRequiredService<IDbContextFactory<AppDbContext>>().CreateDbContext();
+        if (ctx.Database.EnsureCreated()) SampleData.Seed(ctx);
+    }
+}
