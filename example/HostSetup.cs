@@ -3,6 +3,7 @@ using Microsoft.EntityFrameworkCore;
 using MyApp.AlbaransVentaFormStd.Plugin;
 using MyApp.Application.Features.FacturaVentaFeatures.Services;
 using MyApp.Persistence;
+using MyApp.UiInteractions.UiStates.FormStates.Contract;
 
 namespace MyApp.Example;
 
@@ -16,6 +17,8 @@ public static class HostSetup
         services.AddDbContextFactory<AppDbContext>(o => o.UseLazyLoadingProxies().UseSqlite(connectionString));
         services.AddScoped<IDbCtxWrapperFactory, DbCtxWrapperFactory<AppDbContext>>();
         services.AddTransient<IFacturarAlbaransVentaSvc, FacturarAlbaransVentaSvc>();
+        services.AddMediatR(cfg => cfg.RegisterServicesFromAssembly(typeof(AppDbContext).Assembly));
+        services.AddTransient<IFormStateWrapperFactory, FormStateWrapperFactory>();
         services.AddLocalization();
         services.AddLogging();
         services.AddAlbaransVentaFormStdPlugin();

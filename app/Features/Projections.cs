@@ -123,3 +123,82 @@ namespace MyApp.Application.Features.TipusIvaFeatures.Projections
         public string NomIva { get; set; } = string.Empty;
     }
 }
+
+namespace MyApp.Application.Features.ClientFeatures.Projections
+{
+    /// <summary>
+    /// What a new sales document takes from its client: conditions, default shipping address and the
+    /// current exchange rate of its currency.
+    /// </summary>
+    public class ClientDocumentVentaDto
+    {
+        public int CodiClient { get; set; }
+        public string Frequencia { get; set; } = string.Empty;
+        public string CodiMoneda { get; set; } = string.Empty;
+        public decimal CanviDivisa { get; set; }
+        public int NumDecimalsImport { get; set; }
+        public string CodiFormaPago { get; set; } = string.Empty;
+        public MyApp.Common.Enums.PortsEnum Ports { get; set; }
+        public int CodiModalitatIva { get; set; }
+        public int CodiAdreca { get; set; }
+        public string NomEnvio { get; set; } = string.Empty;
+        public string Nom2Envio { get; set; } = string.Empty;
+        public string DirEnvio { get; set; } = string.Empty;
+        public string Dir2Envio { get; set; } = string.Empty;
+        public string CodiPostalEnvio { get; set; } = string.Empty;
+        public string PoblacioEnvio { get; set; } = string.Empty;
+        public string ProvinciaEnvio { get; set; } = string.Empty;
+        public string PaisEnvio { get; set; } = string.Empty;
+        public int CodiTarifa { get; set; }
+        public int CodiRepresentant { get; set; }
+        public int CodiCreditor { get; set; }
+    }
+
+    /// <summary>
+    /// What a sales document takes from a shipping address of its client.
+    /// </summary>
+    public class ClientAdrecaDocumentVentaDto
+    {
+        public string NomEnvio { get; set; } = string.Empty;
+        public string Nom2Envio { get; set; } = string.Empty;
+        public string DirEnvio { get; set; } = string.Empty;
+        public string Dir2Envio { get; set; } = string.Empty;
+        public string CodiPostalEnvio { get; set; } = string.Empty;
+        public string PoblacioEnvio { get; set; } = string.Empty;
+        public string ProvinciaEnvio { get; set; } = string.Empty;
+        public string CodiPaisEnvio { get; set; } = string.Empty;
+        public int CodiTarifa { get; set; }
+        public int CodiRepresentant { get; set; }
+        public int CodiCreditor { get; set; }
+    }
+}
+
+namespace MyApp.Application.Features.MonedaCanviFeatures.Projections
+{
+    public class MonedaCanviMinimalRes
+    {
+        public string CodiMoneda { get; set; } = string.Empty;
+        public decimal Canvi { get; set; }
+    }
+}
+
+namespace MyApp.Application.Features.SessioFeatures.Projections
+{
+    /// <summary>
+    /// The user's session: the company and the work date.
+    /// </summary>
+    public class SessioDto
+    {
+        public int CodiEmpresa { get; set; }
+        public DateTime DataTreball { get; set; }
+    }
+}
+
+namespace MyApp.Application.Features.PortCarrecFeatures.Projections
+{
+    public class PortTypeWrapper
+    {
+        public MyApp.Common.Enums.PortsEnum Type { get; set; }
+        public string DisplayText { get; set; } = string.Empty;
+    }
+}

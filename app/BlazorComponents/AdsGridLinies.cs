@@ -1,0 +1,8 @@
+using DevExpress.Blazor;
+
+namespace MyApp.BlazorComponents;
+
+/// <summary>
+/// The grid of a document's lines.
+/// </summary>
+public class AdsGridLinies : DxGrid { }
