@@ -1,6 +1,11 @@
 using Dotnetsvcs.DbCtx.Abstractions;
 using Microsoft.EntityFrameworkCore;
 using MyApp.AlbaransVentaFormStd.Plugin;
+using MyApp.Application.Features.SessioFeatures.Projections;
+using MyApp.Common.Services;
+using MyApp.CommonPlugin;
+using MyApp.FormTabPlugin.Abstractions;
+using MyApp.ReportPlugin.Abstractions;
 using MyApp.Application.Features.FacturaVentaFeatures.Services;
 using MyApp.Persistence;
 using MyApp.UiInteractions.UiStates.FormStates.Contract;
@@ -22,6 +27,13 @@ public static class HostSetup
         services.AddLocalization();
         services.AddLogging();
         services.AddAlbaransVentaFormStdPlugin();
+        services.AddScoped(_ => new SessioDto { CodiEmpresa = 1, DataTreball = DateTime.Today });
+        services.AddTransient(typeof(GenericPluginProvider<>));
+        services.AddScoped<ToastService>();
+        services.AddScoped<IAdsToastService>(sp => sp.GetRequiredService<ToastService>());
+        services.AddTransient<IAlbaraVentaFormTabPlugin, HostFormTabPlugin>();
+        services.AddTransient<IAlbaraVentaReportPlugin, HostAlbaraVentaReportPlugin>();
+        services.AddTransient<IFacturaVentaReportPlugin, HostFacturaVentaReportPlugin>();
         return services;
     }
 

@@ -604,7 +604,7 @@ public class AlbaraVentaForm : AlbaraVentaFormBase
     /// class and content are added only when they are not null. Skipping numbers is allowed because
     /// the order still only goes up.
     /// </summary>
-    private static void AddLayoutItem(RenderTreeBuilder builder, int sequence, string? caption, int colSpanMd, string? captionCssClass = null, RenderFragment<object>? content = null)
+    internal static void AddLayoutItem(RenderTreeBuilder builder, int sequence, string? caption, int colSpanMd, string? captionCssClass = null, RenderFragment<object>? content = null)
     {
         // Without the region, every call would reuse the same numbers at the same level, and the
         // diff would match unrelated items.

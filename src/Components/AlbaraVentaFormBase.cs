@@ -100,12 +100,12 @@ public class AlbaraVentaFormBase : ComponentBase , IDisposable
 	public async Task<XtraReport> GetReportAsync()
 	{
 		XtraReport report = new XtraReport();
-		if (FormController.TipusDocument == TipusDocumentEnum.Factura)
+		if (FormController.TipusDocument == TipusDocumentEnum.FacturaVenda)
 		{
 			report = await facturaVentaReportPlugin!.GetReportAsync(FormController.KeyDocsReport);
 		}
 
-		if (FormController.TipusDocument == TipusDocumentEnum.Albaran)
+		if (FormController.TipusDocument == TipusDocumentEnum.AlbaraVenda)
 		{
 			report = await albaraVentaReportPlugin!.GetReportAsync(FormController.KeyDocsReport);
 		}

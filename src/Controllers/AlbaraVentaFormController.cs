@@ -278,8 +278,8 @@ public class AlbaraVentaFormController : IAlbaraVentaFormController, IFormContro
                                              SelMoneda.DecimalPreu,
                                              SelMoneda.DecimalImport);
 
-        // The reloaded model gets no PropertyChanged handler, so later edits do not mark it dirty.
         EditModel = await formFacade.InitEditModelAsync(response.Data.AlbaraVentaPkeysDto.KeyDoc);
+        EditModel.PropertyChanged += OnViewModelPropertyChangedEventHandler;
 
         return await Result<int>.SuccessAsync(1, response.Messages.FirstOrDefault());
     }
@@ -292,6 +292,7 @@ public class AlbaraVentaFormController : IAlbaraVentaFormController, IFormContro
         // Reloads the saved note so totals and state come from storage, then rebuilds RootModel
         // from the reloaded values.
         EditModel = await formFacade.InitEditModelAsync(EditModel.KeyDoc);
+        EditModel.PropertyChanged += OnViewModelPropertyChangedEventHandler;
 
         RootModel = new AlbaraVentaRootModel(new AlbaraVentaPkeysDto(EditModel.KeyDoc),
                                              EditModel.Estat,

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using MediatR;
 using MyApp.AlbaransVentaFormStd.Plugin.Commands.Delete;
 using MyApp.AlbaransVentaFormStd.Plugin.Projections;
-using MyApp.Common.Messaging;
 using MyApp.Common.Wrapper;
 using MyApp.Facade.UI.Abstractions.Infrastructure;
 

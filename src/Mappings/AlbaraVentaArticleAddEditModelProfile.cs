@@ -23,5 +23,8 @@ public class AlbaraVentaArticleAddEditModelProfile : Profile
         // Model -> Cmd
         CreateMap<AlbaraVentaArticleModel, AlbaraVentaArticleAddCmd>();
         CreateMap<AlbaraVentaArticleModel, AlbaraVentaArticleEditCmd>();
+
+        // Article data -> Model (AssignaDadesArticle)
+        CreateMap<ArticleDocumentVentaDto, AlbaraVentaArticleResponse>();
     }
 }

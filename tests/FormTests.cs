@@ -1,0 +1,122 @@
+using AngleSharp.Dom;
+using Bunit;
+using Bunit.Rendering;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using MyApp.AlbaransVentaFormStd.Plugin.Queries.AlbaransVenta;
+using MyApp.AlbaransVentaSharedStd.Projections;
+using MyApp.AlbaraVentaStdFragmentPlugin.Abstractions;
+using MyApp.Common.Enums;
+using MyApp.Common.Services;
+using MyApp.Example;
+using Xunit;
+
+namespace MyApp.Tests;
+
+/// <summary>
+/// The form as the host opens it through the fragment plugin, with the example's services.
+/// </summary>
+public class FormTests : IDisposable
+{
+    private readonly TestDatabase db = new();
+    private readonly BunitContext bunit = new();
+    private bool closed;
+
+    public FormTests()
+    {
+        foreach (var service in db.Services) bunit.Services.Add(service);
+    }
+
+    public void Dispose()
+    {
+        bunit.Dispose();
+        db.Dispose();
+    }
+
+    private List<(string Message, AdsToastLevel Level)> Toasts => bunit.Services.GetRequiredService<ToastService>().Toasts;
+
+    private IRenderedComponent<ContainerFragment> Open(FormAction action, int keyDoc = 0)
+    {
+        var plugin = bunit.Services.GetRequiredService<IAlbaraVentaFormFragmentPlugin>();
+        var fragment = plugin.GetFragmentContentAsync(new AlbaraVentaPkeysDto(keyDoc), true, action,
+            new AlbaraVentaTabularFilterDto { CodiExercici = 2026, CodiSerie = "A" }, () => { closed = true; return Task.CompletedTask; }).Result;
+        return bunit.Render(fragment);
+    }
+
+    private static IElement Field(IRenderedComponent<ContainerFragment> form, string caption) =>
+        form.FindAll(".ads-fl-item").Last(i => i.QuerySelector("label")?.TextContent == caption).QuerySelector("input, select, textarea")!;
+
+    private static void Click(IRenderedComponent<ContainerFragment> form, string text) =>
+        form.FindAll("button, a").First(b => b.TextContent.Trim() == text || b.GetAttribute("title") == text).Click();
+
+    private async Task<MyApp.AlbaransVentaFormStd.Plugin.Projections.AlbaraVentaModel> StoredAsync(int keyDoc) =>
+        (await db.Mediator.Send(new GetAlbaraVentaEditQuery(keyDoc))).Data;
+
+    [Fact]
+    public async Task New_FillAndSave_GetsANumberAndSwitchesToEdit()
+    {
+        var form = Open(FormAction.New);
+
+        Field(form, "Client").Change("0");
+        Field(form, "Referència").Change("Comanda 1");
+        form.Find("form").Submit();
+
+        form.WaitForAssertion(() => Assert.Equal("0000001", Field(form, "Nº albarà").GetAttribute("value")));
+        Assert.Equal(AdsToastLevel.Success, Toasts.Single().Level);
+        var stored = await StoredAsync(1);
+        Assert.Equal((1, "Comanda 1", "30D", 1, EstatsDocumentEnum.Oberts), (stored.CodiClient, stored.Referencia, stored.CodiFormaPago, stored.CodiMagatzem, stored.Estat));
+        Assert.NotNull(form.Find("button[title=Facturar]"));
+    }
+
+    [Fact]
+    public async Task Edit_ChangeAFieldAndSave_StoresIt()
+    {
+        var keyDoc = await db.AddNoteAsync();
+        var plugin = bunit.Services.GetRequiredService<IAlbaraVentaFormFragmentPlugin>();
+        var form = bunit.Render(plugin.GetFragmentWithParamsContentAsync((new AlbaraVentaPkeysDto(keyDoc), true, FormAction.Edit,
+            new AlbaraVentaTabularFilterDto(), () => Task.CompletedTask)));
+
+        Field(form, "Referència").Change("Canviada");
+        form.Find("form").Submit();
+        Field(form, "Freqüència").Change("S");
+        form.Find("form").Submit();
+
+        form.WaitForAssertion(() => Assert.Equal(2, Toasts.Count));
+        Assert.Equal(("Canviada", "S"), ((await StoredAsync(keyDoc)).Referencia, (await StoredAsync(keyDoc)).Frequencia));
+    }
+
+    [Fact]
+    public async Task Clone_SavesANewNoteOfTheSameClient()
+    {
+        var keyDoc = await db.AddNoteAsync(TestDatabase.NewNote(codiClient: 2, codiMoneda: "USD", canvi: 0.85m));
+        var form = Open(FormAction.Clone, keyDoc);
+
+        Assert.Equal("0000000", Field(form, "Nº albarà").GetAttribute("value"));
+        Field(form, "Referència").Change("Clon");
+        form.Find("form").Submit();
+
+        form.WaitForAssertion(() => Assert.Equal("0000002", Field(form, "Nº albarà").GetAttribute("value")));
+        var clone = await StoredAsync(keyDoc + 1);
+        Assert.Equal((2, "USD", 0.85m, "Clon"), (clone.CodiClient, clone.CodiMoneda, clone.CanviDivisa, clone.Referencia));
+    }
+
+    [Fact]
+    public void ChoosingClientCurrencyAndAddress_FillsTheHeader()
+    {
+        var form = Open(FormAction.New);
+
+        Field(form, "Client").Change("1");
+        form.WaitForAssertion(() => Assert.Equal("0.85000000", Field(form, "Canvi").GetAttribute("value")));
+        Assert.Equal("S", Field(form, "Freqüència").GetAttribute("value"));
+
+        Field(form, "Moneda").Change("0");
+        form.WaitForAssertion(() => Assert.Equal("1.00000000", Field(form, "Canvi").GetAttribute("value")));
+
+        Field(form, "Client").Change("0");
+        Click(form, "Dades adicionals");
+        Field(form, "Nº adreça").Change("1");
+        form.WaitForAssertion(() => Assert.Equal("Perpignan", Field(form, "Població").GetAttribute("value")));
+        // address 2 comes with representative 2, the second of the list
+        Assert.Equal(("Rue de la République, 5", "1"), (Field(form, "Adreça envio").GetAttribute("value"), Field(form, "Representant").GetAttribute("value")));
+    }
+}
