@@ -49,6 +49,12 @@ public class FormTests : IDisposable
     private static void Click(IRenderedComponent<ContainerFragment> form, string text) =>
         form.FindAll("button, a").First(b => b.TextContent.Trim() == text || b.GetAttribute("title") == text).Click();
 
+    /// <summary>
+    /// The line popup's form sits inside the header's, which an HTML parser drops: Ctrl+S saves it.
+    /// </summary>
+    private static void SaveLine(IRenderedComponent<ContainerFragment> form) =>
+        form.Find(".albara-venta-article-popup-form").KeyDown(new Microsoft.AspNetCore.Components.Web.KeyboardEventArgs { CtrlKey = true, Key = "s" });
+
     private async Task<MyApp.AlbaransVentaFormStd.Plugin.Projections.AlbaraVentaModel> StoredAsync(int keyDoc) =>
         (await db.Mediator.Send(new GetAlbaraVentaEditQuery(keyDoc))).Data;
 
@@ -118,5 +124,108 @@ public class FormTests : IDisposable
         form.WaitForAssertion(() => Assert.Equal("Perpignan", Field(form, "Població").GetAttribute("value")));
         // address 2 comes with representative 2, the second of the list
         Assert.Equal(("Rue de la République, 5", "1"), (Field(form, "Adreça envio").GetAttribute("value"), Field(form, "Representant").GetAttribute("value")));
+    }
+
+    [Fact]
+    public async Task Lines_AddEditAndDeleteAfterConfirming_WithTheGridsTotal()
+    {
+        var keyDoc = await db.AddNoteAsync();
+        var form = Open(FormAction.Edit, keyDoc);
+
+        form.Find("[name=tt-new-model]").Click();
+        Field(form, "Article").Change("0");   // CAD01, with the client's special price
+        form.WaitForAssertion(() => Assert.Equal("45.000", Field(form, "Preu").GetAttribute("value")));
+        Assert.Equal(("Cadira de fusta", "UN", "5.000"), (Field(form, "Descripció").GetAttribute("value"), Field(form, "Unitat").GetAttribute("value"), Field(form, "Dte. unitat").GetAttribute("value")));
+        Field(form, "Quantitat").Change("2");
+        SaveLine(form);
+
+        form.WaitForAssertion(() => Assert.Contains("68.40", form.Find("tbody tr").TextContent));
+        Assert.Equal("Total: 68.40", form.Find("tfoot").TextContent.Trim());
+
+        form.Find("[name=tt-edit-model]").Click();
+        form.WaitForAssertion(() => Assert.Equal("2.00", Field(form, "Quantitat").GetAttribute("value")));
+        Field(form, "Quantitat").Change("3");
+        SaveLine(form);
+        form.WaitForAssertion(() => Assert.Equal("Total: 102.60", form.Find("tfoot").TextContent.Trim()));
+
+        form.Find("[name=tt-delete-model]").Click();
+        Assert.Contains("Vol eliminar aquest registre?", form.Markup);
+        Click(form, "Si");
+        form.WaitForAssertion(() => Assert.Empty(form.FindAll("tbody tr")));
+        Assert.Equal(0m, (await StoredAsync(keyDoc)).ImportBrutAmbDivisa);
+    }
+
+    [Fact]
+    public async Task ExtraInfo_ShowsTheTotalsInBothCurrencies()
+    {
+        var keyDoc = await db.AddNoteAsync(TestDatabase.NewNote(codiClient: 2, codiMoneda: "USD", canvi: 0.85m));
+        await db.Mediator.Send(new MyApp.AlbaransVentaFormStd.Plugin.Commands.Add.AlbaraVentaArticleAddCmd
+        {
+            KeyDoc = keyDoc, CodiArticle = "TAU01", Descripcio = "Taula", Quantitat2 = 2, PreuDivisa = 320, PercentDescompte1 = 5, CodiTipusIva = 1
+        });
+        var form = Open(FormAction.Edit, keyDoc);
+
+        form.Find("#extra-info").Click();
+
+        var rows = form.FindAll(".document-extra-info tr").Select(r => string.Join("|", r.Children.Select(c => c.TextContent))).ToList();
+        Assert.Equal("|USD|EUR", rows[0]);
+        Assert.Contains("Import brut|608.00|516.80", rows);
+        Assert.Contains("Total|767.30|652.20", rows);
+    }
+
+    [Fact]
+    public async Task Print_AsksTheDeliveryNoteReportForThisNote()
+    {
+        var keyDoc = await db.AddNoteAsync();
+        var form = Open(FormAction.Edit, keyDoc);
+
+        form.Find("button[title=Imprimir]").Click();
+        Click(form, "Si");
+
+        form.WaitForAssertion(() => Assert.Equal("Albarà de venta", form.Find(".ads-report-title").TextContent));
+        Assert.StartsWith("A-0000001", form.Find(".ads-report-line").TextContent);
+    }
+
+    [Fact]
+    public async Task Facturar_MakesTheNoteInvoicedAndReadOnly()
+    {
+        var keyDoc = await db.AddNoteAsync();
+        var form = Open(FormAction.Edit, keyDoc);
+
+        form.Find("button[title=Facturar]").Click();
+        Field(form, "Mostrar factura").Change(true);
+        Click(form, "Si");
+
+        form.WaitForAssertion(() => Assert.Equal(EstatsDocumentEnum.Facturat, StoredAsync(keyDoc).Result.Estat));
+        form.WaitForAssertion(() => Assert.True(Field(form, "Referència").HasAttribute("readonly")));
+        Assert.Equal(AdsToastLevel.Success, Toasts.Last().Level);
+        Assert.Equal("Factura de venta", form.Find(".ads-report-title").TextContent);
+        Assert.Empty(form.FindAll("[name=tt-new-model]"));
+    }
+
+    [Fact]
+    public async Task ClosingWithUnsavedChanges_AsksFirst()
+    {
+        var keyDoc = await db.AddNoteAsync();
+        var form = Open(FormAction.Edit, keyDoc);
+
+        Field(form, "Referència").Change("Sense desar");
+        form.Find(".albara-venta-popup-form .btn-close").Click();
+
+        Assert.Contains("Hi han canvis sense guardar", form.Markup);
+        Assert.False(closed);
+        Click(form, "Si");
+        Assert.True(closed);
+    }
+
+    [Fact]
+    public void SavingWithoutClient_ShowsTheInvalidRecordToast()
+    {
+        var form = Open(FormAction.New);
+
+        Field(form, "Referència").Change("Sense client");
+        form.Find("form").Submit();
+
+        Assert.Equal(("Registre invàlid, revisa els camps!", AdsToastLevel.Error), Toasts.Single());
     }
 }
