@@ -1,4 +1,5 @@
 using System.Linq.Expressions;
+using DevExpress.Blazor;
 using MediatR;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -55,7 +56,7 @@ public abstract class AdsLookupComboBox<TItem, TValue>(string textFieldName, str
     {
         Value = value;
         await ValueChanged.InvokeAsync(value);
-        var item = items.FirstOrDefault(i => Equals(typeof(TItem).GetProperty(valueFieldName)!.GetValue(i), value));
+        var item = items.FirstOrDefault(i => Equals(DxGrid.GetFieldValue(i!, valueFieldName), value));
         if (item != null) await SelectedItemChangedAsync.InvokeAsync(item);
     }
 }

@@ -3,8 +3,6 @@ using AutoMapper;
 using DevExpress.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using MyApp.AlbaransVentaFormStd.Plugin.Commands.Add;
-using MyApp.AlbaransVentaFormStd.Plugin.Commands.Edit;
 using MyApp.AlbaransVentaFormStd.Plugin.Facade;
 using MyApp.AlbaransVentaFormStd.Plugin.Models;
 using MyApp.AlbaransVentaFormStd.Plugin.Projections;
@@ -115,21 +113,16 @@ public class AlbaraVentaArticleFormController : IAlbaraVentaArticleFormControlle
     /// </summary>
     public bool GetCanSave() => formStateContext.CanSave && RootModel?.Estat == EstatsDocumentEnum.Oberts;
 
-    private async Task<Result<int>> AltaNouModelHandlerAsync()
-    {
-        Result<AlbaraVentaArticleAddCmdResponse> response = await formFacade.AltaArticleAsync(EditModel);
-        return response.Succeeded
-            ? await Result<int>.SuccessAsync(1, response.Messages.FirstOrDefault())
-            : await Result<int>.FailAsync(0, response.Messages.FirstOrDefault());
-    }
+    private async Task<Result<int>> AltaNouModelHandlerAsync() => await ToSaveResultAsync(await formFacade.AltaArticleAsync(EditModel));
 
-    private async Task<Result<int>> SaveExistentModelHandlerAsync()
-    {
-        Result<AlbaraVentaArticleEditCmdResponse> response = await formFacade.SaveExistentModelAsync(EditModel);
-        return response.Succeeded
-            ? await Result<int>.SuccessAsync(1, response.Messages.FirstOrDefault())
-            : await Result<int>.FailAsync(0, response.Messages.FirstOrDefault());
-    }
+    private async Task<Result<int>> SaveExistentModelHandlerAsync() => await ToSaveResultAsync(await formFacade.SaveExistentModelAsync(EditModel));
+
+    /// <summary>
+    /// The form state reads a save as 1 on success and 0 on failure, with the command's message.
+    /// </summary>
+    private static async Task<Result<int>> ToSaveResultAsync<T>(Result<T> response) => response.Succeeded
+        ? await Result<int>.SuccessAsync(1, response.Messages.FirstOrDefault())
+        : await Result<int>.FailAsync(0, response.Messages.FirstOrDefault());
 
     public async Task HandleValidSubmitAsync()
     {
