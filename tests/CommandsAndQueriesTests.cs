@@ -101,6 +101,9 @@ public class CommandsAndQueriesTests : IDisposable
         var line = (await db.Mediator.Send(new GetAlbaraVentaArticleEditQuery([keyDoc, 1]))).Data;
         var imports = (await db.Mediator.Send(new GetAlbaraVentaImportsQuery(keyDoc))).Data;
         Assert.Equal(("TAU01", "Taula gran", 3m, 300m), (line.CodiArticle, line.Descripcio, line.Quantitat2, imports.ImportBrutDocument));
+        var missing = await db.Mediator.Send(new GetAlbaraVentaArticleEditQuery([keyDoc, 9]));
+        Assert.True(missing.Succeeded);
+        Assert.Null(missing.Data);
     }
 
     [Fact]

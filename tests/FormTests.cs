@@ -72,6 +72,10 @@ public class FormTests : IDisposable
         var stored = await StoredAsync(1);
         Assert.Equal((1, "Comanda 1", "30D", 1, EstatsDocumentEnum.Oberts), (stored.CodiClient, stored.Referencia, stored.CodiFormaPago, stored.CodiMagatzem, stored.Estat));
         Assert.NotNull(form.Find("button[title=Facturar]"));
+
+        Field(form, "Referència").Change("Comanda 2");
+        form.Find("form").Submit();
+        form.WaitForAssertion(() => Assert.Equal("Comanda 2", StoredAsync(1).Result.Referencia));
     }
 
     [Fact]

@@ -197,10 +197,10 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Commands.Edit
 
 
         /// <summary>
-        /// Only the message is logged; the exception passed in is not written.
+        /// The exception is logged with the message.
         /// </summary>
         public override void LogError(Exception ex, string message) {
-            _logger.LogError(message);
+            _logger.LogError(ex, message);
         }
 
     }

@@ -55,6 +55,7 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Queries.AlbaraVentaArticles
                 .Include(c => c.ExistenciaSerieLot)
                 .Include(c => c.TipusIva)
                 .FirstOrDefaultAsync(cancellationToken);
+            if (albaraVentaArticle is null) return await SuccedResponseAsync(null!);
             // The mapped model gets its navigation data through the Assigna methods, separately
             // from the AutoMapper mapping.
             var model = _mapper.Map<AlbaraVentaArticleModel>(albaraVentaArticle);
