@@ -45,9 +45,8 @@ internal class AlbaraVentaArticleEditCmdHandler : EditCmdHandlerBase<AlbaraVenta
         // becomes the failure code.
         if (albaraVenta == null) return await FailedResponseAsync(DbIResult);
 
-        // The entity applies the change to its own line; the returned line is not used further,
-        // and saving works through change tracking.
-        AlbaraVentaArticle record = ModificarArticle(albaraVenta, command);
+        // The entity applies the change to its own line; saving works through change tracking.
+        ModificarArticle(albaraVenta, command);
 
         // The save result decides the outcome: success commits, anything else rolls back before
         // the failure response, so no partial edit stays.

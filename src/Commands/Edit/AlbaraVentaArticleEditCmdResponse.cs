@@ -3,11 +3,10 @@ using MyApp.Application.Infrastructure.Interfaces.Commands;
 namespace MyApp.AlbaransVentaFormStd.Plugin.Commands.Edit;
 
 /// <summary>
-/// The new members hide those of IModificarRes, so callers that see only the interface get its
-/// members, not these.
+/// Outcome of editing a line: a numeric code plus a translated message.
 /// </summary>
 public record AlbaraVentaArticleEditCmdResponse : IModificarRes
 {
-    public new int ResultCode { get; init; }
-    public new string ResultMessage { get; init; } = string.Empty;
+    public int ResultCode { get; init; }
+    public string ResultMessage { get; init; } = string.Empty;
 }

@@ -67,7 +67,6 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Commands.Edit
     {
         private ILogger<AlbaraVentaEditCmdHandler> _logger;
         private readonly IStringLocalizer<AppTranslation> _myTrad;
-        AlbaraVenta registre = null!;
  
         public AlbaraVentaEditCmdHandler(IDbCtxWrapperFactory dbCtxWrapperFactory, 
             ILogger<AlbaraVentaEditCmdHandler> logger,

@@ -27,8 +27,6 @@ internal class FacturarAlbaraVentaCmdHandler : AddCmdHandlerBase<AlbaraVenta, Fa
 
     private IFacturarAlbaransVentaSvc _facturarAlbaransVentaSvc;
 
-    private AlbaraVentaArticle? registre = null;
-
     public FacturarAlbaraVentaCmdHandler(IDbCtxWrapperFactory dbCtxWrapperFactory, IStringLocalizer<AppTranslation> trad, ILogger<FacturarAlbaraVentaCmdHandler> logger, IFacturarAlbaransVentaSvc facturarAlbaransVentaSvc)
         : base(dbCtxWrapperFactory)
     {
