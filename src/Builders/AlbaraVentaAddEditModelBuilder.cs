@@ -119,11 +119,10 @@ public class AlbaraVentaAddEditModelBuilder : IAlbaraVentaAddEditModelBuilder
     /// </summary>
     public AlbaraVentaModel GetModel()
     {
-        // The field is already typed as AlbaraVentaModel, so this cast only repeats the type.
-        var retVal = model as AlbaraVentaModel;
-        retVal!.SetIsNew();
-        retVal!.SetIsClean();
+        var retVal = model;
+        retVal.SetIsNew();
+        retVal.SetIsClean();
         Reset();
-        return retVal!;
+        return retVal;
     }
 }

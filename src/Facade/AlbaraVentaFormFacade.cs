@@ -68,13 +68,13 @@ public class AlbaraVentaFormFacade : IAlbaraVentaFormFacade
 
     public async Task<AlbaraVentaModel> InitCloneModelAsync(int keyDoc)
     {
-        var o = await InitEditModelAsync(keyDoc);
-        _director.BuildClone(o.CodiEmpresa, o.CodiExercici, o.CodiSerie, o.CodiCanal, _sessio.DataTreball, o.CodiMagatzem,
-            o.CodiClient, o.Frequencia, o.CodiTarifa, o.CodiMoneda, o.CanviDivisa,
-            o.DescompteEspecial, o.DescompteEspecialAmbDivisa, o.DescompteProntoPago, o.DescompteProntoPagoAmbDivisa,
-            o.ImportIrpf, o.CodiFormaPago, o.CodiRepresentant, o.CodiCreditor, o.Ports, o.ImportPorts,
-            o.CodiModalitatIva, o.CodiAdreca, o.NomEnvio, o.Nom2Envio, o.DirEnvio, o.Dir2Envio, o.CodiPostalEnvio,
-            o.PoblacioEnvio, o.ProvinciaEnvio, o.PaisEnvio);
+        var origen = await InitEditModelAsync(keyDoc);
+        _director.BuildClone(origen.CodiEmpresa, origen.CodiExercici, origen.CodiSerie, origen.CodiCanal, _sessio.DataTreball, origen.CodiMagatzem,
+            origen.CodiClient, origen.Frequencia, origen.CodiTarifa, origen.CodiMoneda, origen.CanviDivisa,
+            origen.DescompteEspecial, origen.DescompteEspecialAmbDivisa, origen.DescompteProntoPago, origen.DescompteProntoPagoAmbDivisa,
+            origen.ImportIrpf, origen.CodiFormaPago, origen.CodiRepresentant, origen.CodiCreditor, origen.Ports, origen.ImportPorts,
+            origen.CodiModalitatIva, origen.CodiAdreca, origen.NomEnvio, origen.Nom2Envio, origen.DirEnvio, origen.Dir2Envio, origen.CodiPostalEnvio,
+            origen.PoblacioEnvio, origen.ProvinciaEnvio, origen.PaisEnvio);
         return _builder.GetModel();
     }
 

@@ -222,10 +222,10 @@ public class AlbaraVentaModel : BaseModel
 
     public string PoblacioEnvio
     {
-        get => poblacionEnvio;
-        set => SetField(ref poblacionEnvio, value);
+        get => poblacioEnvio;
+        set => SetField(ref poblacioEnvio, value);
     }
-    private string poblacionEnvio = string.Empty;
+    private string poblacioEnvio = string.Empty;
 
     public string ProvinciaEnvio
     {
@@ -255,16 +255,12 @@ public class AlbaraVentaModel : BaseModel
     }
     private decimal descompteEspecial;
 
-    /// <summary>
-    /// The backing field name differs in spelling from the property; AutoMapper matches on the
-    /// public property name, so the field name does not affect mapping.
-    /// </summary>
     public decimal TotalDescompteEspecial
     {
-        get => totalDesompteEspecial;
-        set => SetField(ref totalDesompteEspecial, value);
+        get => totalDescompteEspecial;
+        set => SetField(ref totalDescompteEspecial, value);
     }
-    private decimal totalDesompteEspecial;
+    private decimal totalDescompteEspecial;
 
     public decimal DescompteProntoPago
     {
@@ -363,10 +359,10 @@ public class AlbaraVentaModel : BaseModel
 
     public decimal SumaBasesAmbDivisa
     {
-        get => sumaBasesAmdDivisa;
-        set => SetField(ref sumaBasesAmdDivisa, value);
+        get => sumaBasesAmbDivisa;
+        set => SetField(ref sumaBasesAmbDivisa, value);
     }
-    private decimal sumaBasesAmdDivisa;
+    private decimal sumaBasesAmbDivisa;
 
     public decimal SumaIvaAmbDivisa
     {

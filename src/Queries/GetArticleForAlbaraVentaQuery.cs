@@ -54,13 +54,13 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Queries
 
             // The note is looked up by KeyDoc alone. Its client and currency drive the
             // special-price match below, so a missing note throws before any price is read.
-            var ofertaVenta = await ctx.FindAsync<AlbaraVenta>(query.KeyDoc);
-            var client = await ctx.FindAsync<Client>(query.CodiEmpresa, ofertaVenta.CodiClient);
+            var albaraVenta = await ctx.FindAsync<AlbaraVenta>(query.KeyDoc);
+            var client = await ctx.FindAsync<Client>(query.CodiEmpresa, albaraVenta.CodiClient);
             // A special price applies only when company, article and the note's currency all match
             // and the current time lies inside [DataIni, DataFin], both ends inclusive. If several
             // rows match, the first in collection order wins. This reads the client's loaded
             // PreusEspecials collection, not a database query.
-            var preuEspecial = client.PreusEspecials.FirstOrDefault(c => c.CodiEmpresa == query.CodiEmpresa && c.CodiArticle == query.CodiArticle && c.CodiMoneda == ofertaVenta.CodiMoneda && c.DataIni <= DateTime.Now && c.DataFin >= DateTime.Now);
+            var preuEspecial = client.PreusEspecials.FirstOrDefault(c => c.CodiEmpresa == query.CodiEmpresa && c.CodiArticle == query.CodiArticle && c.CodiMoneda == albaraVenta.CodiMoneda && c.DataIni <= DateTime.Now && c.DataFin >= DateTime.Now);
             // With no matching special price, price, unit discount and the two discount and
             // commission percentages all fall back to zero, so the caller always receives numbers
             // rather than nulls.
@@ -68,8 +68,8 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Queries
             {
                 CodiEmpresa = query.CodiEmpresa,
                 CodiArticle = query.CodiArticle,
-                Data = ofertaVenta.Data,
-                CodiMagatzem = ofertaVenta.CodiMagatzem,
+                Data = albaraVenta.Data,
+                CodiMagatzem = albaraVenta.CodiMagatzem,
                 CodiFamilia = article.CodiFamilia,
                 TipoUnitat = article.CodiUnitatArticle,
                 Descripcio = article.NomArticle,
@@ -79,8 +79,8 @@ namespace MyApp.AlbaransVentaFormStd.Plugin.Queries
                 PercentDescompte2 = preuEspecial is not null ? preuEspecial.PorDte2 : Decimal.Zero,
                 PercentComissio = preuEspecial is not null ? preuEspecial.PorComis : Decimal.Zero,
                 PreuCostMig = article.PreuCostMig,
-                DescompteEspecial = ofertaVenta.DescompteEspecial,
-                DescompteProntoPago = ofertaVenta.DescompteProntoPago,
+                DescompteEspecial = albaraVenta.DescompteEspecial,
+                DescompteProntoPago = albaraVenta.DescompteProntoPago,
                 CodiTipusIva = article.CodiTipusIva,
                 TipusSerial = article.CodiTipusSerial,
             };
