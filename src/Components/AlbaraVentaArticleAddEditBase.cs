@@ -49,7 +49,6 @@ public class AlbaraVentaArticleAddEditBase : ComponentBase, IDisposable
                                                 PopupFormAction,
                                                 AlbaraVentaArticlePkeys,
                                                 PopupFormIsClosed);
-        await Task.CompletedTask;
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)

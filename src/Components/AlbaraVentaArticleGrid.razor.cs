@@ -14,24 +14,24 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
         __builder.OpenComponent<DevExpress.Blazor.DxLoadingPanel>(0);
         // The loading panel wraps the grid, so while PanelLoading is true it covers the grid but
         // not the delete popup or the edit form, which are siblings rendered after it.
-        __builder.AddComponentParameter(1, "Visible", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(GridController.PanelLoading));
-        __builder.AddComponentParameter(2, "Text", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Carregant...")));
-        __builder.AddComponentParameter(3, "CssClass", (object)"h-auto");
+        __builder.AddComponentParameter(1, "Visible", GridController.PanelLoading);
+        __builder.AddComponentParameter(2, "Text", GridController.ShowTrad("Carregant..."));
+        __builder.AddComponentParameter(3, "CssClass", "h-auto");
         __builder.AddAttribute(4, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
         {
             __builder2.OpenComponent<MyApp.BlazorComponents.AdsGridLinies>(5);
-            __builder2.AddComponentParameter(6, "Data", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>(GridController.DataSource));
+            __builder2.AddComponentParameter(6, "Data", GridController.DataSource);
             // KeyFieldNames identifies rows across re-renders. It must match properties that exist
             // on the items in DataSource, or the grid cannot match rows after data changes.
-            __builder2.AddComponentParameter(7, "KeyFieldNames", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<IReadOnlyList<string>>(GridController.KeyFieldNames));
+            __builder2.AddComponentParameter(7, "KeyFieldNames", GridController.KeyFieldNames);
             // Key presses anywhere in the grid go to the controller, which decides what any key
             // does. Nothing is filtered here.
-            __builder2.AddComponentParameter(8, "onkeydown", (object)Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, (System.Action<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>)(e => GridController.OnKeyDown(e))));
-            __builder2.AddComponentParameter(9, "CustomizeSummaryDisplayText", (object)(Action<DevExpress.Blazor.GridCustomizeSummaryDisplayTextEventArgs>)(e => GridController.CustomizeSummaryDisplayText(e)));
+            __builder2.AddComponentParameter(8, "onkeydown", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, (System.Action<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>)(e => GridController.OnKeyDown(e))));
+            __builder2.AddComponentParameter(9, "CustomizeSummaryDisplayText", (Action<DevExpress.Blazor.GridCustomizeSummaryDisplayTextEventArgs>)(e => GridController.CustomizeSummaryDisplayText(e)));
             __builder2.AddAttribute(10, "Columns", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridCommandColumn>(11);
-                __builder3.AddComponentParameter(12, "Width", (object)"70px");
+                __builder3.AddComponentParameter(12, "Width", "70px");
                 __builder3.AddAttribute(13, "HeaderTemplate", (Microsoft.AspNetCore.Components.RenderFragment<DevExpress.Blazor.GridCommandColumnHeaderTemplateContext>)((context) => (__builder4) =>
                 {
                     // The new-line button is left out entirely when CanNewRecord() is false, so
@@ -43,11 +43,11 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
                         // The name values tt-new-model, tt-edit-model and tt-delete-model are the
                         // only stable hooks on these controls. Anything selecting by name depends
                         // on them staying unchanged.
-                        __builder4.AddComponentParameter(15, "name", (object)"tt-new-model");
-                        __builder4.AddComponentParameter(16, "Click", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() => GridController.NewRecord()))));
-                        __builder4.AddComponentParameter(17, "title", (object)GridController.ShowTrad("Nou"));
-                        __builder4.AddComponentParameter(18, "RenderStyle", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<DevExpress.Blazor.ButtonRenderStyle>(DevExpress.Blazor.ButtonRenderStyle.Primary));
-                        __builder4.AddComponentParameter(19, "IconCssClass", (object)"fa-solid fa-plus ads-icon");
+                        __builder4.AddComponentParameter(15, "name", "tt-new-model");
+                        __builder4.AddComponentParameter(16, "Click", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, (System.Action)(() => GridController.NewRecord())));
+                        __builder4.AddComponentParameter(17, "title", GridController.ShowTrad("Nou"));
+                        __builder4.AddComponentParameter(18, "RenderStyle", DevExpress.Blazor.ButtonRenderStyle.Primary);
+                        __builder4.AddComponentParameter(19, "IconCssClass", "fa-solid fa-plus ads-icon");
                         __builder4.CloseComponent();
                     }
                 }));
@@ -87,48 +87,48 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(35, "\r\n\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(36);
-                __builder3.AddComponentParameter(37, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Linia")));
-                __builder3.AddComponentParameter(38, "FieldName", (object)"Linia");
-                __builder3.AddComponentParameter(39, "Width", (object)"70px");
+                __builder3.AddComponentParameter(37, "Caption", GridController.ShowTrad("Linia"));
+                __builder3.AddComponentParameter(38, "FieldName", "Linia");
+                __builder3.AddComponentParameter(39, "Width", "70px");
                 // Line is the only initial sort key and sorts descending, so the highest line
                 // number appears first, for example 30, 20, 10. A user sort on another column
                 // overrides it.
-                __builder3.AddComponentParameter(40, "SortIndex", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(0));
-                __builder3.AddComponentParameter(41, "SortOrder", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<DevExpress.Blazor.GridColumnSortOrder>(DevExpress.Blazor.GridColumnSortOrder.Descending));
+                __builder3.AddComponentParameter(40, "SortIndex", 0);
+                __builder3.AddComponentParameter(41, "SortOrder", DevExpress.Blazor.GridColumnSortOrder.Descending);
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(42, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(43);
-                __builder3.AddComponentParameter(44, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Codi article")));
-                __builder3.AddComponentParameter(45, "FieldName", (object)"CodiArticle");
-                __builder3.AddComponentParameter(46, "Width", (object)"120px");
+                __builder3.AddComponentParameter(44, "Caption", GridController.ShowTrad("Codi article"));
+                __builder3.AddComponentParameter(45, "FieldName", "CodiArticle");
+                __builder3.AddComponentParameter(46, "Width", "120px");
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(47, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(48);
-                __builder3.AddComponentParameter(49, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Descripció")));
-                __builder3.AddComponentParameter(50, "FieldName", (object)"Descripcio");
+                __builder3.AddComponentParameter(49, "Caption", GridController.ShowTrad("Descripció"));
+                __builder3.AddComponentParameter(50, "FieldName", "Descripcio");
                 // Width "100%" lets the description take whatever space the fixed-width columns
                 // leave, so it is the only column that stretches.
-                __builder3.AddComponentParameter(51, "Width", (object)"100%");
+                __builder3.AddComponentParameter(51, "Width", "100%");
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(52, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(53);
-                __builder3.AddComponentParameter(54, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Unitat")));
-                __builder3.AddComponentParameter(55, "FieldName", (object)"TipoUnitat");
-                __builder3.AddComponentParameter(56, "Width", (object)"100px");
+                __builder3.AddComponentParameter(54, "Caption", GridController.ShowTrad("Unitat"));
+                __builder3.AddComponentParameter(55, "FieldName", "TipoUnitat");
+                __builder3.AddComponentParameter(56, "Width", "100px");
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(57, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(58);
-                __builder3.AddComponentParameter(59, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Quantitat")));
+                __builder3.AddComponentParameter(59, "Caption", GridController.ShowTrad("Quantitat"));
                 // The quantity column is bound to Quantitat2, not to any other quantity field. A
                 // data item without this member would leave the column empty.
-                __builder3.AddComponentParameter(60, "FieldName", (object)"Quantitat2");
-                __builder3.AddComponentParameter(61, "Width", (object)"100px");
+                __builder3.AddComponentParameter(60, "FieldName", "Quantitat2");
+                __builder3.AddComponentParameter(61, "Width", "100px");
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(62, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(63);
-                __builder3.AddComponentParameter(64, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Preu")));
-                __builder3.AddComponentParameter(65, "FieldName", (object)"PreuDivisa");
-                __builder3.AddComponentParameter(66, "Width", (object)"100px");
+                __builder3.AddComponentParameter(64, "Caption", GridController.ShowTrad("Preu"));
+                __builder3.AddComponentParameter(65, "FieldName", "PreuDivisa");
+                __builder3.AddComponentParameter(66, "Width", "100px");
                 __builder3.AddAttribute(67, "CellDisplayTemplate", (Microsoft.AspNetCore.Components.RenderFragment<DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext>)((context) => (__builder4) =>
                 {
                     // The cell shows the preformatted PreuDivisaAmbMask value, while sorting and
@@ -138,9 +138,9 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
                 __builder3.CloseComponent();
                 __builder3.AddMarkupContent(69, "\r\n            ");
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridDataColumn>(70);
-                __builder3.AddComponentParameter(71, "Caption", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Import línia")));
-                __builder3.AddComponentParameter(72, "FieldName", (object)"ImportLiniaDivisa");
-                __builder3.AddComponentParameter(73, "Width", (object)"200px");
+                __builder3.AddComponentParameter(71, "Caption", GridController.ShowTrad("Import línia"));
+                __builder3.AddComponentParameter(72, "FieldName", "ImportLiniaDivisa");
+                __builder3.AddComponentParameter(73, "Width", "200px");
                 __builder3.AddAttribute(74, "CellDisplayTemplate", (Microsoft.AspNetCore.Components.RenderFragment<DevExpress.Blazor.GridDataColumnCellDisplayTemplateContext>)((context) => (__builder4) =>
                 {
                     // As with price, the displayed text comes from ImportLiniaDivisaAmbMask, and
@@ -153,14 +153,14 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
             __builder2.AddAttribute(76, "TotalSummary", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<DevExpress.Blazor.DxGridSummaryItem>(77);
-                __builder3.AddComponentParameter(78, "SummaryType", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<DevExpress.Blazor.GridSummaryItemType>(DevExpress.Blazor.GridSummaryItemType.Sum));
-                __builder3.AddComponentParameter(79, "Name", (object)"Custom");
+                __builder3.AddComponentParameter(78, "SummaryType", DevExpress.Blazor.GridSummaryItemType.Sum);
+                __builder3.AddComponentParameter(79, "Name", "Custom");
                 // The total sums the raw ImportLiniaDivisa values and formats them with
                 // DecimalsImportMask. Cells in that column show a separate masked field, so the
                 // footer and the rows could round differently. CustomizeSummaryDisplayText can
                 // still rewrite this item, which is identified by the name "Custom".
-                __builder3.AddComponentParameter(80, "FieldName", (object)"ImportLiniaDivisa");
-                __builder3.AddComponentParameter(81, "ValueDisplayFormat", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.DecimalsImportMask));
+                __builder3.AddComponentParameter(80, "FieldName", "ImportLiniaDivisa");
+                __builder3.AddComponentParameter(81, "ValueDisplayFormat", GridController.DecimalsImportMask);
                 __builder3.CloseComponent();
             }
             ));
@@ -181,15 +181,15 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
         // the edit form, so its state lasts across openings. Visibility is read from
         // ShowDeletePopup() on every render, so a change in the controller shows up only after a
         // re-render.
-        __builder.AddComponentParameter(85, "Visible", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(GridController.ShowDeletePopup()));
-        __builder.AddComponentParameter(86, "HeaderText", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Eliminar")));
-        __builder.AddComponentParameter(87, "BodyText", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Vol eliminar aquest registre?")));
-        __builder.AddComponentParameter(88, "PrimaryText", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("Si")));
-        __builder.AddComponentParameter(89, "SecondaryText", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(GridController.ShowTrad("No")));
+        __builder.AddComponentParameter(85, "Visible", GridController.ShowDeletePopup());
+        __builder.AddComponentParameter(86, "HeaderText", GridController.ShowTrad("Eliminar"));
+        __builder.AddComponentParameter(87, "BodyText", GridController.ShowTrad("Vol eliminar aquest registre?"));
+        __builder.AddComponentParameter(88, "PrimaryText", GridController.ShowTrad("Si"));
+        __builder.AddComponentParameter(89, "SecondaryText", GridController.ShowTrad("No"));
         // Both buttons pass their bool result to controller methods. The popup only reports the
         // choice; the controller performs the delete and hides the popup.
-        __builder.AddComponentParameter(90, "OnClickPrimary", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<bool>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, GridController.OnAcceptMessagePopupClickAsync)));
-        __builder.AddComponentParameter(91, "OnClickSecondary", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<bool>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, GridController.OnRejectMessagePopupClickAsync)));
+        __builder.AddComponentParameter(90, "OnClickPrimary", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, GridController.OnAcceptMessagePopupClickAsync));
+        __builder.AddComponentParameter(91, "OnClickSecondary", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<bool>(this, GridController.OnRejectMessagePopupClickAsync));
         __builder.CloseComponent();
         // The edit form exists in the render tree only while ShowPopupForm is true, so each open
         // starts a new form instance with fresh state, and closing it disposes that instance
@@ -197,14 +197,14 @@ public class AlbaraVentaArticleGrid : AlbaraVentaArticleGridBase
         if (GridController.ShowPopupForm)
         {
             __builder.OpenComponent<MyApp.AlbaransVentaFormStd.Plugin.Components.AlbaraVentaArticleForm>(92);
-            __builder.AddComponentParameter(93, "RootModel", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MyApp.AlbaransVentaFormStd.Plugin.Models.AlbaraVentaRootModel>(GridController.RootModel));
-            __builder.AddComponentParameter(94, "AlbaraVentaArticlePkeys", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MyApp.AlbaransVentaFormStd.Plugin.Projections.AlbaraVentaArticlePkeysDto>(GridController.AlbaraVentaArticlePkeys));
-            __builder.AddComponentParameter(95, "ShowPopupForm", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>(GridController.ShowPopupForm));
-            __builder.AddComponentParameter(96, "PopupFormAction", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<MyApp.Common.Enums.FormAction>(GridController.PopupFormAction));
+            __builder.AddComponentParameter(93, "RootModel", GridController.RootModel);
+            __builder.AddComponentParameter(94, "AlbaraVentaArticlePkeys", GridController.AlbaraVentaArticlePkeys);
+            __builder.AddComponentParameter(95, "ShowPopupForm", GridController.ShowPopupForm);
+            __builder.AddComponentParameter(96, "PopupFormAction", GridController.PopupFormAction);
             // The form receives the action and primary keys from the controller but returns only a
             // closed notification. The controller must reset ShowPopupForm in
             // PopupFormIsClosedAsync, or the form stays in the tree.
-            __builder.AddComponentParameter(97, "PopupFormIsClosed", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, GridController.PopupFormIsClosedAsync)));
+            __builder.AddComponentParameter(97, "PopupFormIsClosed", Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, GridController.PopupFormIsClosedAsync));
             __builder.CloseComponent();
         }
     }

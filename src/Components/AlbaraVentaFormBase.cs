@@ -75,7 +75,7 @@ public class AlbaraVentaFormBase : ComponentBase , IDisposable
 
 	protected override async Task OnParametersSetAsync()
 	{
-		base.OnParametersSetAsync();
+		await base.OnParametersSetAsync();
 
 		//Echo the flag to FormController and init the content
 		//If the UC is called in modal window the corrersponding parameters are set
@@ -84,8 +84,6 @@ public class AlbaraVentaFormBase : ComponentBase , IDisposable
 		// Tab items are fetched again on every parameter change, after the popup state has been
 		// passed to the controller.
 		ExtraTabs = await formTabPlugin!.GetFormTabItemsAsync();
-
-		await Task.CompletedTask;
 	}
 
 	public bool GetMostrarReportAlbaraPopup()
